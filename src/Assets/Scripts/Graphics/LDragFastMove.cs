@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class LDragFastMove : MonoBehaviour {
+    public int fastMoveIndex;
+}

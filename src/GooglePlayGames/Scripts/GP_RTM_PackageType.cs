@@ -1,0 +1,5 @@
+public enum GP_RTM_PackageType
+{
+	RELIABLE,
+	UNRELIABLE
+}
