@@ -1,3 +1,5 @@
+namespace DlcAndTroopsScripts;
+
 public enum SquareType
 { 
     Square1x1,

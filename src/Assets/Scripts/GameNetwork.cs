@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 public class GameNetwork : MonoBehaviour {
+	[SerializeField]
 	private string receiveUpdatePlayerThingsURL = "http://203.0.113.10/squarestack.php";
 	private string hash = "hashcode";
 

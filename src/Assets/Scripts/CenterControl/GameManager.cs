@@ -1,5 +1,7 @@
 using UnityEngine;
 
+namespace CenterControl;
+
 [System.Serializable]
 public struct SquareSize
 {

@@ -1,0 +1,13 @@
+public enum DragDirection
+{
+    Horizontal,
+    Vertical
+}
+
+public enum DragEffect
+{
+    NoInertia,
+    InertiaAndSpring,
+    InertiaAndSpringAndCenter,
+    FastMove
+}
