@@ -76,7 +76,7 @@ namespace Example {
 				go.AddComponent<TransparentAlpha>();
 				return go.GetComponent<MeshRenderer>();
 			}).ToArray();
-			Make<MeshRenderer>("Fog", null).gameObject.AddComponent<TransparentControl>();
+			Art("Fog", null).AddComponent<TransparentControl>();
 			var touchPlane = Make<BoxCollider>("TouchPlane", null);
 			touchPlane.gameObject.layer = touchLayer;
 			touchPlane.transform.position = new Vector3(0, -50, 0);
@@ -139,7 +139,9 @@ namespace Example {
 			var root = new GameObject("UIRoot");
 			root.SetActive(false);
 			root.transform.position = new Vector3(0, 1000, 0);
-			Make<PermanentUI>("PermanentUI", root.transform);
+			PermanentUI permanentUI = Make<PermanentUI>("PermanentUI", root.transform);
+			permanentUI.money_UILabel = Make<UILabel>("Coins", permanentUI.transform);
+			permanentUI.addMoney_UILabel = Make<UILabel>("AddCoins", permanentUI.transform);
 			Make<PerfectFrame>("PerfectFrame", root.transform).gameObject.SetActive(false);
 			var tutorial = Make<GameTutorial>("GameTutorial", root.transform);
 			Set(tutorial, "tutorial01", Sprite("Tutorial01", tutorial.transform).gameObject, "tutorial02", Sprite("Tutorial02", tutorial.transform).gameObject);

@@ -82,5 +82,6 @@ public class Play : IDisposable {
 
 	public void Dispose() {
 		File.Delete(prefs);
+		Assert.Empty(Host.Errors);
 	}
 }
