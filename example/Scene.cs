@@ -57,6 +57,7 @@ namespace Example {
 					Grid grid = Make<Grid>("Grid", gridsManager.transform);
 					grid.transform.localPosition = new Vector3(x, 0, z);
 					grid.gameObject.layer = gridLayer;
+					// Tall, so that the cells meet the pieces at y 0 wherever the floor base stands.
 					grid.gameObject.AddComponent<BoxCollider>().size = new Vector3(1, 100, 1);
 					gridGO = grid.gridGO = Art("GridGO", grid.transform);
 					grid.gridGO_TweenScale = gridGO.AddComponent<TweenScale>();
@@ -98,7 +99,7 @@ namespace Example {
 			for (int i = 1; i <= 3; i++) {
 				Transform point = new GameObject("InstantiatePoint" + i).transform;
 				point.SetParent(squareBuilder.transform, false);
-				point.localPosition = new Vector3(-5 + 4 * i, 0, -5);
+				point.localPosition = new Vector3(-5 + 4 * i, 0, -4);
 				Set(squareBuilder, "instantiatePoint" + i, point);
 			}
 			Set(Make<SquareRecorder>("SquareRecorder", null), "floors", floors, "floorPrefab", floorPrefab);

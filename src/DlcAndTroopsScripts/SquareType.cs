@@ -1,5 +1,4 @@
 namespace DlcAndTroopsScripts;
-
 public enum SquareType
 { 
     Square1x1,

@@ -32,7 +32,6 @@ namespace UnityEngine {
 	}
 
 	public class Renderer : Component {
-		public bool enabled = true;
 		[SerializeField]
 		private Material shared;
 		private bool instanced;
@@ -101,7 +100,6 @@ namespace UnityEngine {
 
 	public class Animation : Behaviour {
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-		public string playing;
 
 		public AnimationState this[string name] {
 			get {
@@ -115,8 +113,7 @@ namespace UnityEngine {
 		}
 
 		public bool Play(string animation, PlayMode mode) {
-			playing = this[animation].name;
-			return true;
+			return this[animation] != null;
 		}
 	}
 

@@ -174,10 +174,6 @@ namespace UnityEngine {
 			return components.OfType<T>().FirstOrDefault();
 		}
 
-		public T[] GetComponents<T>() {
-			return components.OfType<T>().ToArray();
-		}
-
 		public T GetComponentInChildren<T>() {
 			return GetComponentsInChildren<T>().FirstOrDefault();
 		}
@@ -215,7 +211,6 @@ namespace UnityEngine {
 		public Collider collider { get { return GetComponent<Collider>(); } }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
@@ -266,9 +261,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public class YieldInstruction {}
-
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine {
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
 		internal object waitingFor;
@@ -277,7 +270,7 @@ namespace UnityEngine {
 		internal bool done;
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction {
+	public sealed class WaitForSeconds {
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
@@ -293,9 +286,7 @@ namespace UnityEngine {
 		public Quaternion localRotation { get { return localRotationValue; } set { localRotationValue = value; } }
 		public Quaternion rotation { get { return localRotationValue; } set { localRotationValue = value; } }
 		public Vector3 localEulerAngles { get { return localRotationValue.eulerAngles; } set { localRotationValue = Quaternion.Euler(value); } }
-		public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
 		public Vector3 localScale { get { return localScaleValue; } set { localScaleValue = value; } }
-		public int childCount { get { return children.Count; } }
 
 		public Vector3 position {
 			get { return parentValue == null ? localPositionValue : parentValue.position + localPositionValue; }

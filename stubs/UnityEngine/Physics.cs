@@ -31,10 +31,8 @@ namespace UnityEngine {
 				.Where(c => c && c.enabled && c.gameObject.activeInHierarchy && !c.gameObject.isPrefab && (layerMask & 1 << c.gameObject.layer) != 0).ToList();
 		}
 
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) {
-			int key = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
-			if (ignore) ignoredLayerPairs.Add(key);
-			else ignoredLayerPairs.Remove(key);
+		public static void IgnoreLayerCollision(int layer1, int layer2) {
+			ignoredLayerPairs.Add(Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2));
 		}
 
 		static bool Ignored(int layer1, int layer2) {

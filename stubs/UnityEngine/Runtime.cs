@@ -42,10 +42,14 @@ namespace UnityEngine {
 			try {
 				return m.Invoke(target, args.Take(m.GetParameters().Length).ToArray());
 			} catch (TargetInvocationException e) {
-				errors.Add(e.InnerException.ToString());
-				Console.Error.WriteLine(e.InnerException);
+				Report(e.InnerException);
 				return null;
 			}
+		}
+
+		static void Report(Exception e) {
+			errors.Add(e.ToString());
+			Console.Error.WriteLine(e);
 		}
 
 		internal static void Awake(Component c) {
@@ -69,10 +73,13 @@ namespace UnityEngine {
 			c.lastFrame = Time.frameCount;
 			c.waitingFor = null;
 			c.resumeTime = 0f;
-			if (!c.routine.MoveNext()) {
+			try {
+				c.done = !c.routine.MoveNext();
+			} catch (Exception e) {
+				Report(e);
 				c.done = true;
-				return;
 			}
+			if (c.done) return;
 			object current = c.routine.Current;
 			if (current is WaitForSeconds w) c.resumeTime = Time.time + w.seconds;
 			else if (current is IEnumerator nested) c.waitingFor = c.owner.StartCoroutine(nested);
@@ -179,7 +186,7 @@ namespace UnityEngine {
 
 		internal static void SendToParents(Collider c, string message, Collider other) {
 			for (Transform t = c.transform; t != null; t = t.parent) {
-				foreach (MonoBehaviour b in t.GetComponents<MonoBehaviour>()) Runtime.Send(b, message, other);
+				foreach (MonoBehaviour b in t.gameObject.components.OfType<MonoBehaviour>().ToList()) Runtime.Send(b, message, other);
 			}
 		}
 	}

@@ -36,7 +36,6 @@ namespace UnityEngine {
 		public static Touch[] touches { get { return current; } internal set { current = value; } }
 		public static int touchCount { get { return current.Length; } }
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static Touch GetTouch(int index) { return current[index]; }
 		public static bool GetMouseButton(int button) { return false; }
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButtonUp(int button) { return false; }

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 namespace CenterControl;
-
 [System.Serializable]
 public struct SquareSize
 {
