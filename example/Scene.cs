@@ -124,7 +124,7 @@ namespace Example {
 			var animations = Make<GameAnimationController>("GameAnimationController", null);
 			Set(animations, "floorBase", floorBase.GetComponent<TweenPosition>(), "floorBase2", floorBase2.GetComponent<TweenPosition>(), "floors", floors);
 
-			GameObject root = BuildMenus(gameManager, animations, squareBuilder);
+			GameObject root = BuildMenus(gameManager, animations);
 			var decorations = new GameObject("Decorations");
 			Make<FloatAnimation>("Cloud", decorations.transform);
 			Make<FollowTarget>("Shadow", decorations.transform);
@@ -136,7 +136,7 @@ namespace Example {
 			FillEmptyReferences();
 		}
 
-		static GameObject BuildMenus(GameManager gameManager, GameAnimationController animations, SquareBuilder squareBuilder) {
+		static GameObject BuildMenus(GameManager gameManager, GameAnimationController animations) {
 			var root = new GameObject("UIRoot");
 			root.SetActive(false);
 			root.transform.position = new Vector3(0, 1000, 0);
@@ -145,9 +145,10 @@ namespace Example {
 			permanentUI.addMoney_UILabel = Make<UILabel>("AddCoins", permanentUI.transform);
 			Make<PerfectFrame>("PerfectFrame", root.transform).gameObject.SetActive(false);
 			var tutorial = Make<GameTutorial>("GameTutorial", root.transform);
-			Set(tutorial, "tutorial01", Sprite("Tutorial01", tutorial.transform).gameObject, "tutorial02", Sprite("Tutorial02", tutorial.transform).gameObject);
-			tutorial.transform.GetChild(0).gameObject.SetActive(false);
-			tutorial.transform.GetChild(1).gameObject.SetActive(false);
+			GameObject hint01 = Sprite("Tutorial01", tutorial.transform).gameObject, hint02 = Sprite("Tutorial02", tutorial.transform).gameObject;
+			hint01.SetActive(false);
+			hint02.SetActive(false);
+			Set(tutorial, "tutorial01", hint01, "tutorial02", hint02);
 
 			GameMainMenu main = Menu<GameMainMenu>(root);
 			var start = Button("Start", main.transform, main.GameStart_StartAtCheckPoint);
@@ -200,8 +201,7 @@ namespace Example {
 			GameObject row = new GameObject("CreationInfo");
 			row.AddComponent<UIButton>().onClick.Add(new EventDelegate(row.AddComponent<CreationInfo>().Create));
 			Host.MakePrefab(row);
-			var waiting = Sprite("Waiting", ranking.transform);
-			Set(ranking, "uiCullContentGO", list.gameObject, "uiCullContent", list, "creationInfoPrefab", row, "waittingForData", waiting.gameObject,
+			Set(ranking, "uiCullContentGO", list.gameObject, "uiCullContent", list, "creationInfoPrefab", row, "waittingForData", Sprite("Waiting", ranking.transform).gameObject,
 				"getDataFail", Sprite("GetDataFail", ranking.transform).gameObject, "finished", Sprite("Finished", ranking.transform).gameObject,
 				"myCreationInfo", Make<CreationInfo>("MyCreationInfo", ranking.transform));
 			Button("Ranking", main.transform, main.FadeOutMenu, ranking.FadeInMenu, ranking.GetDataFromNetwork, animations.PlayFloorBaseDownAnimation);

@@ -80,7 +80,7 @@ public class JobTests {
 			Play.Find<GridsManager>().GridStringDataConversionToDataAndSetGrid(string.Concat(play.Grids.Select(g => cells.Any(c => new Vector3(c.x, 0, c.z) == g.transform.localPosition) ? "00" : "01")));
 			Assert.True(play.PlaceAPiece());
 			play.game.Wait(1.5f);
-			Assert.True(Play.Find<PerfectAnimation>(true).gameObject.activeSelf);
+			Assert.True(Play.Find<PerfectAnimation>().gameObject.activeSelf);
 			play.game.Wait(2);
 			Assert.Contains("NowFloor: 2", play.Do("show"));
 			Assert.Equal(2, PlayerInformation.GetMoney());
@@ -106,7 +106,7 @@ public class JobTests {
 			Assert.Contains("Tips: The next checkpoint at 7 layer", screen);
 			Assert.DoesNotContain("Pay", screen);
 
-			CheckPointWindows window = Play.Find<CheckPointWindows>(true);
+			CheckPointWindows window = Play.Find<CheckPointWindows>();
 			foreach (string button in new[] { "WatchVideoFree", "No", "WatchVideo", "Free" }) {
 				Play.Find<GameManager>().CleanCheckPointData();
 				if (button == "WatchVideo") GameManager.nowFloor = 8;
@@ -212,7 +212,7 @@ public class JobTests {
 			Console.SetOut(printed);
 			try {
 				play.Do("click Rate");
-				Play.Find<RateWindows>(true).OpenMenu(() => {}, () => {});
+				Play.Find<RateWindows>().OpenMenu(() => {}, () => {});
 				play.Do("click Rate");
 			} finally {
 				Console.SetOut(console);
@@ -268,12 +268,12 @@ public class JobTests {
 		using (var play = new Play()) {
 			Assert.Equal(60, Application.targetFrameRate);
 			Assert.Equal(1280, Screen.height);
-			Transform star = Host.Components(false).OfType<RotateControl>().First().transform;
+			Transform star = Play.Find<RotateControl>().transform;
 			Assert.True(star.localEulerAngles.x > 20);
-			SizeControl halo = Host.Components(false).OfType<SizeControl>().First();
+			SizeControl halo = Play.Find<SizeControl>();
 			Assert.Equal(halo.camera.orthographicSize, halo.myTransform.localScale.x, 3);
 
-			Collider start = Host.Components(false).OfType<ButtonTriggerControl>().First().collider;
+			Collider start = Play.Find<ButtonTriggerControl>().collider;
 			play.Do("click Start");
 			Assert.False(start.enabled);
 			play.Do("wait 1.1");

@@ -47,11 +47,11 @@ public class Play : IDisposable {
 		return output;
 	}
 
-	public static T Find<T>(bool withPrefabs = false) where T : Component {
-		return Host.Components(withPrefabs).OfType<T>().First();
+	public static T Find<T>() where T : Component {
+		return Host.Components(false).OfType<T>().First();
 	}
 
-	public SquareBuilder Builder { get { return Host.Components(true).OfType<SquareBuilder>().First(); } }
+	public SquareBuilder Builder { get { return Find<SquareBuilder>(); } }
 
 	public Grid[] Grids { get { return Host.Components(false).OfType<Grid>().ToArray(); } }
 
@@ -74,7 +74,7 @@ public class Play : IDisposable {
 	// Places pieces until the game reaches the floor (answering No at a checkpoint) or ends.
 	public void PlayTo(int floor) {
 		for (int tries = 0; GameManager.nowFloor < floor && GameManager.gameState == GameState.Playing && tries < 1000; tries++) {
-			if (Find<CheckPointWindows>(true).gameObject.activeSelf) game.Click("No");
+			if (Find<CheckPointWindows>().gameObject.activeSelf) game.Click("No");
 			else if (!PlaceAPiece()) game.Wait(0.5f);
 		}
 		game.Wait(3);

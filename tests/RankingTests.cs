@@ -96,11 +96,11 @@ public class RankingTests : IDisposable {
 			play.Do("click Ranking", "wait 2", "click ChangeName", "wait 1", "type NameInput Amy", "click OK", "wait 2");
 			Assert.Equal("Amy", PlayerInformation.GetPlayerName());
 			Assert.Contains(Rows(), r => r.Contains("Amy"));
-			Assert.True(Play.Find<GameRankingMenu>(true).gameObject.activeSelf);
+			Assert.True(Play.Find<GameRankingMenu>().gameObject.activeSelf);
 
 			play.Do("click ChangeName", "wait 1", "type NameInput Amy", "click OK", "wait 2");
-			Assert.False(Play.Find<GameChangeNameMenu>(true).gameObject.activeSelf);
-			Assert.True(Play.Find<GameRankingMenu>(true).gameObject.activeSelf);
+			Assert.False(Play.Find<GameChangeNameMenu>().gameObject.activeSelf);
+			Assert.True(Play.Find<GameRankingMenu>().gameObject.activeSelf);
 			Assert.Contains(Rows(), r => r.Contains("Amy"));
 		}
 	}
