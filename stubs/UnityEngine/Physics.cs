@@ -77,6 +77,13 @@ namespace UnityEngine {
 				&& aMin.z < bMax.z - touchTolerance && bMin.z < aMax.z - touchTolerance;
 		}
 
+		// A trigger message goes to the behaviours on the collider's object and its parents.
+		static void SendToParents(Collider c, string message, Collider other) {
+			for (Transform t = c.transform; t != null; t = t.parent) {
+				foreach (MonoBehaviour b in t.gameObject.components.OfType<MonoBehaviour>().ToList()) Runtime.Send(b, message, other);
+			}
+		}
+
 		// Compares this frame's overlapping pairs with the last frame's and sends OnTriggerEnter / OnTriggerExit.
 		internal static void Step() {
 			List<BoxCollider> live = Live(~0);
@@ -90,12 +97,12 @@ namespace UnityEngine {
 			HashSet<Tuple<BoxCollider, BoxCollider>> last = overlaps;
 			overlaps = now;
 			foreach (var pair in now.Where(p => !last.Contains(p))) {
-				Host.SendToParents(pair.Item1, "OnTriggerEnter", pair.Item2);
-				Host.SendToParents(pair.Item2, "OnTriggerEnter", pair.Item1);
+				SendToParents(pair.Item1, "OnTriggerEnter", pair.Item2);
+				SendToParents(pair.Item2, "OnTriggerEnter", pair.Item1);
 			}
 			foreach (var pair in last.Where(p => !now.Contains(p) && p.Item1 && p.Item2)) {
-				Host.SendToParents(pair.Item1, "OnTriggerExit", pair.Item2);
-				Host.SendToParents(pair.Item2, "OnTriggerExit", pair.Item1);
+				SendToParents(pair.Item1, "OnTriggerExit", pair.Item2);
+				SendToParents(pair.Item2, "OnTriggerExit", pair.Item1);
 			}
 		}
 	}

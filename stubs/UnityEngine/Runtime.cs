@@ -183,11 +183,5 @@ namespace UnityEngine {
 		public static void Quit() {
 			PlayerPrefs.Save();
 		}
-
-		internal static void SendToParents(Collider c, string message, Collider other) {
-			for (Transform t = c.transform; t != null; t = t.parent) {
-				foreach (MonoBehaviour b in t.gameObject.components.OfType<MonoBehaviour>().ToList()) Runtime.Send(b, message, other);
-			}
-		}
 	}
 }
