@@ -1,4 +1,4 @@
-namespace DlcAndTroopsScripts;
+namespace DlcAndTroopsScripts {
 public enum SquareType
 { 
     Square1x1,
@@ -41,4 +41,5 @@ public enum SquareType
 
     SquareZ2_1,
     SquareZ2_2
+}
 }

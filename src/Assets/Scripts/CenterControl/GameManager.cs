@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace CenterControl;
+namespace CenterControl {
 [System.Serializable]
 public struct SquareSize
 {
@@ -12,4 +12,5 @@ public struct SquareSize
         x = _x;
         y = _y;
     }
+}
 }

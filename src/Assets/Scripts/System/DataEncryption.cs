@@ -29,7 +29,7 @@ public static class DataEncryption
     {
         using (HMACSHA256 hmac = new HMACSHA256(secret))
         {
-            return Convert.ToHexString(hmac.ComputeHash(Encoding.UTF8.GetBytes(key + "|" + value)));
+            return BitConverter.ToString(hmac.ComputeHash(Encoding.UTF8.GetBytes(key + "|" + value))).Replace("-", "");
         }
     }
 }
