@@ -143,6 +143,10 @@ namespace Example {
 			PermanentUI permanentUI = Make<PermanentUI>("PermanentUI", root.transform);
 			permanentUI.money_UILabel = Make<UILabel>("Coins", permanentUI.transform);
 			permanentUI.addMoney_UILabel = Make<UILabel>("AddCoins", permanentUI.transform);
+			// As in the scene, the gain fades out on its own label and is then closed.
+			permanentUI.addMoney_TweenAlpha = permanentUI.addMoney_UILabel.gameObject.AddComponent<TweenAlpha>();
+			permanentUI.addMoney_TweenAlpha.to = 0;
+			permanentUI.addMoney_TweenAlpha.onFinished.Add(new EventDelegate(permanentUI.CloseAddMoneyUI));
 			Make<PerfectFrame>("PerfectFrame", root.transform).gameObject.SetActive(false);
 			var tutorial = Make<GameTutorial>("GameTutorial", root.transform);
 			GameObject hint01 = Sprite("Tutorial01", tutorial.transform).gameObject, hint02 = Sprite("Tutorial02", tutorial.transform).gameObject;
@@ -178,6 +182,7 @@ namespace Example {
 			newRecord.AddComponent<TweenAlpha>();
 			GameObject overWatchVideo = Button("WatchVideo", over.transform, over.WatchVideo);
 			overWatchVideo.AddComponent<FlashButton>();
+			ButtonLabels(over, overWatchVideo, "watchVideo_UILabel");
 			Set(over, "bestFloor_UILabel", best, "newRecord", newRecord, "restart_UIButton", Button("Restart", over.transform, gameManager.GameReset).GetComponent<UIButton>(),
 				"tapToRestart_TweenAlpha", Sprite("TapToRestart", over.transform).gameObject.AddComponent<TweenAlpha>(),
 				"watchVideo", overWatchVideo, "rate", Button("Rate", over.transform, over.Rate));
@@ -237,13 +242,17 @@ namespace Example {
 			light.themesLightDirection = Enumerable.Range(0, count).Select(i => new Vector3(50, 30 * i, 0)).ToArray();
 			GameObject watchVideo = Button("WatchVideo", store.transform, store.WatchVideo);
 			watchVideo.AddComponent<FlashButton>();
+			GameObject byCoins = Button("BuyByCoins", store.transform, store.BuyThemeByMoney), byCash = Button("BuyByCash", store.transform, store.BuyThemeByCash),
+				removeAD = Button("BuyRemoveAD", store.transform, store.BuyAutoCheckPointByCash);
+			ButtonLabels(store, byCoins, "money_UILabel", "moneyInfo_UILabel", "moneyInfo2_UILabel");
+			ButtonLabels(store, byCash, "cash_UILabel", "cashInfo_UILabel");
+			ButtonLabels(store, removeAD, "autoCheckpointCash_UILabel", "autoCheckpointCashInfo_UILabel");
+			ButtonLabels(store, watchVideo, "watchVideo_UILabel");
 			Set(store, "themeInfos", infos.ToArray(), "lDrag", drag, "themeTextureRoot", textures.gameObject, "lightDirectionControl", light,
 				"themeTexture_UITextures", Enumerable.Range(0, count).Select(i => Make<UITexture>("ThemeTexture" + i, textures)).ToArray(),
 				"themeMiddleBGGOs", Enumerable.Range(0, count).Select(i => Art("ThemeMiddleBG" + i, textures)).ToArray(),
 				"themeBackBGGOs", Enumerable.Range(0, count).Select(i => Art("ThemeBackBG" + i, textures)).ToArray(),
-				"buyThemeByMoney_Button", Button("BuyByCoins", store.transform, store.BuyThemeByMoney),
-				"buyThemeByCash_Button", Button("BuyByCash", store.transform, store.BuyThemeByCash),
-				"buyThemeByCash_AutoCheckPointButton", Button("BuyRemoveAD", store.transform, store.BuyAutoCheckPointByCash),
+				"buyThemeByMoney_Button", byCoins, "buyThemeByCash_Button", byCash, "buyThemeByCash_AutoCheckPointButton", removeAD,
 				"useTheme_Button", Button("Use", store.transform, store.UseTheme), "restore", Button("Restore", store.transform, store.Restore),
 				"watchVideo", watchVideo);
 			Button("Back", store.transform, store.FadeOutMenu, main.FadeInMenu);
@@ -277,6 +286,11 @@ namespace Example {
 			UIButton button = Make<UIButton>(name, parent);
 			foreach (EventDelegate.Callback call in calls) button.onClick.Add(new EventDelegate(call));
 			return button.gameObject;
+		}
+
+		// The labels that a button carries, named after the menu's fields that write them.
+		static void ButtonLabels(object menu, GameObject button, params string[] fields) {
+			foreach (string field in fields) Set(menu, field, Make<UILabel>(field, button.transform));
 		}
 
 		static EventDelegate.Callback Call(object target, string method) {
