@@ -7,6 +7,7 @@ using UnityEngine;
 
 namespace Example {
 	public class Game {
+		const string usage = "commands: wait S | click NAME [N] | type NAME TEXT | drag X1 Y1 X2 Y2 | pause | show | quit";
 		bool paused;
 
 		public Game(string serverUrl) {
@@ -14,34 +15,38 @@ namespace Example {
 			Host.Load();
 		}
 
-		// Runs one command line; returns what it prints, or null at `quit`.
+		// Runs one command line; returns what it prints (the usage for a missing or mistyped argument), or null at `quit`.
 		public string Execute(string line) {
 			string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) return string.Empty;
-			switch (words[0]) {
-				case "wait":
-					Wait(Number(words[1]));
-					return string.Empty;
-				case "click":
-					return Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 1) ? string.Empty : "no active button " + words[1];
-				case "type":
-					UIInput input = UnityEngine.Object.FindObjectsOfType<UIInput>().FirstOrDefault(i => i.name == words[1]);
-					if (input == null) return "no active input " + words[1];
-					input.value = string.Join(" ", words.Skip(2));
-					return string.Empty;
-				case "drag":
-					Drag(Number(words[1]), Number(words[2]), Number(words[3]), Number(words[4]));
-					return string.Empty;
-				case "pause":
-					paused = !paused;
-					Host.Pause(paused);
-					return string.Empty;
-				case "show":
-					return Show();
-				case "quit":
-					return null;
-				default:
-					return "commands: wait S | click NAME [N] | type NAME TEXT | drag X1 Y1 X2 Y2 | pause | show | quit";
+			try {
+				switch (words[0]) {
+					case "wait":
+						Wait(Number(words[1]));
+						return string.Empty;
+					case "click":
+						return Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 1) ? string.Empty : "no active button " + words[1];
+					case "type":
+						UIInput input = UnityEngine.Object.FindObjectsOfType<UIInput>().FirstOrDefault(i => i.name == words[1]);
+						if (input == null) return "no active input " + words[1];
+						input.value = string.Join(" ", words.Skip(2));
+						return string.Empty;
+					case "drag":
+						Drag(Number(words[1]), Number(words[2]), Number(words[3]), Number(words[4]));
+						return string.Empty;
+					case "pause":
+						paused = !paused;
+						Host.Pause(paused);
+						return string.Empty;
+					case "show":
+						return Show();
+					case "quit":
+						return null;
+					default:
+						return usage;
+				}
+			} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) {
+				return usage;
 			}
 		}
 

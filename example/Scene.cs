@@ -147,7 +147,11 @@ namespace Example {
 			permanentUI.addMoney_TweenAlpha = permanentUI.addMoney_UILabel.gameObject.AddComponent<TweenAlpha>();
 			permanentUI.addMoney_TweenAlpha.to = 0;
 			permanentUI.addMoney_TweenAlpha.onFinished.Add(new EventDelegate(permanentUI.CloseAddMoneyUI));
-			Make<PerfectFrame>("PerfectFrame", root.transform).gameObject.SetActive(false);
+			PerfectFrame perfectFrame = Make<PerfectFrame>("PerfectFrame", root.transform);
+			perfectFrame.gameObject.SetActive(false);
+			// A strip across the screen that grows in height only.
+			perfectFrame.localSize_from = new Vector2(720, 0);
+			perfectFrame.localSize_to = new Vector2(720, 40);
 			var tutorial = Make<GameTutorial>("GameTutorial", root.transform);
 			GameObject hint01 = Sprite("Tutorial01", tutorial.transform).gameObject, hint02 = Sprite("Tutorial02", tutorial.transform).gameObject;
 			hint01.SetActive(false);

@@ -21,6 +21,8 @@ public class JobTests {
 			string screen = play.Do("show");
 			Assert.Contains("Coins: 0", screen);
 			Assert.Contains("buttons: Start ClearCheckPoint Sound Rate Store Ranking", screen);
+			Assert.StartsWith("commands:", play.Do("wait"));
+			Assert.StartsWith("commands:", play.Do("drag 1 x 2 3"));
 		}
 	}
 
@@ -82,6 +84,7 @@ public class JobTests {
 			play.game.Wait(1.5f);
 			Assert.True(Play.Find<PerfectAnimation>().gameObject.activeSelf);
 			play.game.Wait(2);
+			Assert.False(Play.Find<PerfectFrame>().gameObject.activeSelf);
 			Assert.Contains("NowFloor: 2", play.Do("show"));
 			Assert.Equal(2, PlayerInformation.GetMoney());
 			Assert.DoesNotContain(play.Grids, g => g.abandoned || g.occupy);
@@ -247,6 +250,35 @@ public class JobTests {
 			string screen = play.Do("click Use", "wait 3", "show");
 			Assert.Equal(2, PlayerInformation.GetUsingTheme());
 			Assert.Contains("buttons: Start", screen);
+		}
+	}
+
+	static void Touches(params Touch[] touches) {
+		Host.SetTouches(touches);
+		Host.Step();
+	}
+
+	static Touch Finger(int id, TouchPhase phase, float x) {
+		return new Touch { fingerId = id, phase = phase, position = new Vector2(x, 0) };
+	}
+
+	[Fact]
+	public void Store_AfterADragLiftedOffThePlaneAnotherFingerDrags_AnotherFingerLiftingLeavesTheDragOn() {
+		using (var play = new Play()) {
+			play.Do("click Store", "wait 2", "drag 2 0 600 0", "wait 1");
+			Touches(Finger(1, TouchPhase.Began, 2));
+			for (int frame = 0; frame < 4; frame++) Touches(Finger(1, TouchPhase.Moved, -2));
+			Touches(Finger(1, TouchPhase.Ended, -2));
+			Assert.Contains("themeName_UILabel: Sunflower", play.Do("wait 1", "show"));
+
+			Transform pages = Play.Find<UITexture>().transform.parent;
+			float page = pages.localPosition.x;
+			Touches(Finger(0, TouchPhase.Began, 2));
+			for (int frame = 0; frame < 10; frame++) Touches(Finger(0, TouchPhase.Moved, -2 - frame));
+			Touches(Finger(0, TouchPhase.Stationary, -10), Finger(1, TouchPhase.Began, 100));
+			Touches(Finger(0, TouchPhase.Stationary, -10), Finger(1, TouchPhase.Ended, 100));
+			for (int frame = 0; frame < 10; frame++) Touches(Finger(0, TouchPhase.Stationary, -10));
+			Assert.True(pages.localPosition.x < page - 4);
 		}
 	}
 

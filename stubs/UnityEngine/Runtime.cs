@@ -93,6 +93,8 @@ namespace UnityEngine {
 				if (Live(b) && !b.started) {
 					b.started = true;
 					Send(b, "Start");
+					// As on a phone, what starts with the app then hears that it is not paused.
+					if (Time.frameCount == 1) Send(b, "OnApplicationPause", false);
 				}
 			}
 			Broadcast("Update");

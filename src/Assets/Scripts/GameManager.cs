@@ -196,8 +196,8 @@ public class GameManager : MonoBehaviour {
 		gameTutorial.ShowTutorial01();
 	}
 
-	private void OnApplicationPause () {
-		if(isApplicationPause) {
+	private void OnApplicationPause (bool pauseStatus) {
+		if(!pauseStatus) {
 			isApplicationPause = false;
 		} else {
 			isApplicationPause = true;

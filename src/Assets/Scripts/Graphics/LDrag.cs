@@ -155,7 +155,7 @@ public class LDrag : MonoBehaviour
                     }
                 }
             }
-            else if (Input.touches[i].phase == TouchPhase.Ended)
+            else if (Input.touches[i].phase == TouchPhase.Ended || Input.touches[i].phase == TouchPhase.Canceled)
             {
                 if (Input.touches[i].fingerId == slideTouchIDMark)
                 {
@@ -167,22 +167,20 @@ public class LDrag : MonoBehaviour
                         {
                             TensionX(nowSlideTouchPosition.x, hit.point.x);
                         }
-
-                        slideTouchIDMark = 99;
-                        if (lDragController)
-                            lDragController.isHorizontalDragging = false;
-
                     }
+                    slideTouchIDMark = 99;
+                    if (lDragController)
+                        lDragController.isHorizontalDragging = false;
                     if (dragEffect == DragEffect.FastMove)
                     {
                         FastMove(startTouchIndex, nowIndex, startSlideTouchPosition, nowSlideTouchPosition);
                     }
-                }
 
-                fingerExit = true;
-                touchMoving = false;
-                oldPosition = Vector3.zero;
-                ooldPosition = Vector3.zero;
+                    fingerExit = true;
+                    touchMoving = false;
+                    oldPosition = Vector3.zero;
+                    ooldPosition = Vector3.zero;
+                }
             }
         }
     }
@@ -357,7 +355,7 @@ public class LDrag : MonoBehaviour
                     }
                 }
             }
-            else if (Input.touches[i].phase == TouchPhase.Ended)
+            else if (Input.touches[i].phase == TouchPhase.Ended || Input.touches[i].phase == TouchPhase.Canceled)
             {
                 if (Input.touches[i].fingerId == slideTouchIDMark)
                 {
@@ -369,21 +367,20 @@ public class LDrag : MonoBehaviour
                         {
                             TensionY(nowSlideTouchPosition.y, hit.point.y);
                         }
-
-                        slideTouchIDMark = 99;
-                        if (lDragController)
-                            lDragController.isVerticalDragging = false;
                     }
+                    slideTouchIDMark = 99;
+                    if (lDragController)
+                        lDragController.isVerticalDragging = false;
                     if (dragEffect == DragEffect.FastMove)
                     {
                         FastMove(startTouchIndex, nowIndex, startSlideTouchPosition, nowSlideTouchPosition);
                     }
-                }
 
-                fingerExit = true;
-                touchMoving = false;
-                oldPosition = Vector3.zero;
-                ooldPosition = Vector3.zero;
+                    fingerExit = true;
+                    touchMoving = false;
+                    oldPosition = Vector3.zero;
+                    ooldPosition = Vector3.zero;
+                }
             }
         }
     }
@@ -584,7 +581,7 @@ public class LDrag : MonoBehaviour
 
     public void CalculateNowIndex()
     {
-        nowIndex = Mathf.RoundToInt(movementTarget.localPosition.x / -separationDistance);
+        nowIndex = Mathf.RoundToInt((dragDirection == DragDirection.Vertical ? movementTarget.localPosition.y : movementTarget.localPosition.x) / -separationDistance);
         nowIndex = nowIndex < indexMin ? indexMin : nowIndex > indexMax ? indexMax : nowIndex;
 
         if (nowIndex != oldIndex)
@@ -599,6 +596,8 @@ public class LDrag : MonoBehaviour
     public void LerpToCenter()
     {
         Vector3 _position = new Vector3(nowIndex * -separationDistance, movementTarget.localPosition.y, movementTarget.localPosition.z);
+        if (dragDirection == DragDirection.Vertical)
+            _position = new Vector3(movementTarget.localPosition.x, nowIndex * -separationDistance, movementTarget.localPosition.z);
         movementTarget.localPosition = Vector3.Lerp(movementTarget.localPosition, _position, Time.deltaTime * 5);
     }
     void MouseDraw_Horizontal()

@@ -36,9 +36,9 @@ public class PerfectFrame : MonoBehaviour
 
         localSize = localSize_from;
         playing = true;
-        x_Finished = false;
-        y_Finished = false;
-        speedPerFrame = Mathf.Abs(localSize_from.x - localSize_to.x) / duration;
+        x_Finished = localSize_from.x == localSize_to.x;
+        y_Finished = localSize_from.y == localSize_to.y;
+        speedPerFrame = Mathf.Abs(x_Finished ? localSize_from.y - localSize_to.y : localSize_from.x - localSize_to.x) / duration;
     }
 
     void Reset()
