@@ -34,6 +34,7 @@ public class GameChangeNameMenu : MonoBehaviour {
 	
 	public void FadeInMenu()
 	{
+		EventDelegate.Remove(tweenAlpha.onFinished, CloseMenu);
 		gameObject.SetActive(true);
 
 		tweenAlpha.from = 0f;

@@ -58,6 +58,7 @@ public class GameMainMenu : MonoBehaviour {
 
 	public void FadeInMenu()
 	{
+		EventDelegate.Remove(tweenAlpha.onFinished, CloseMenu);
 		OpenMenu();
 
 		tweenAlpha.from = 0f;

@@ -60,6 +60,10 @@ public class EventDelegate {
 		return added;
 	}
 
+	public static bool Remove(List<EventDelegate> list, Callback callback) {
+		return list.RemoveAll(e => e.callback == callback) > 0;
+	}
+
 	// One-shot entries leave the list before the calls, so that a call may add them again for the next time.
 	public static void Execute(List<EventDelegate> list) {
 		EventDelegate[] current = list.ToArray();

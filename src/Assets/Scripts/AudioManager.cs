@@ -15,7 +15,7 @@ public class AudioManager : MonoBehaviour {
 		
 		source.Play ();
 		
-		Destroy (go, clip.length);
+		Destroy (go, clip.length / Mathf.Abs(pitch));
 		
 		return source;
 	}
@@ -34,7 +34,7 @@ public class AudioManager : MonoBehaviour {
 
 		source.Play ();
 
-		Destroy (go, clip.length);
+		Destroy (go, clip.length / Mathf.Abs(pitch));
 
 		return source;
 	}

@@ -23,7 +23,7 @@ public class FloatAnimation : MonoBehaviour {
 		
 		if(reverse == true){
 			
-			z = 1 - z;
+			z = heightScale - z;
 		}
 		
 		Vector3 pos = transform.localPosition;

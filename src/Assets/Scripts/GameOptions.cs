@@ -15,6 +15,9 @@ public class GameOptions : MonoBehaviour {
 			wasInitialized = true;
 			_soundEffect = PlayerPrefs.GetInt("SoundEffect", 1);
 			_bgm = PlayerPrefs.GetInt("BGM", 1);
+			_gameFrameRate = PlayerPrefs.GetInt("GameFrameRate");
+			_imageQuality = PlayerPrefs.GetInt("ImageQuality");
+			_shadow = PlayerPrefs.GetInt("Shadow");
 		}
 	}
 

@@ -55,6 +55,7 @@ public class GameOverMenu : MonoBehaviour {
 	}
 
 	public void FadeInMenu () {
+		EventDelegate.Remove(tweenAlpha.onFinished, CloseMenu);
 
 		tweenAlpha.from = 0;
 		tweenAlpha.to = 1;

@@ -35,6 +35,7 @@ public class GameRankingMenu : MonoBehaviour {
 	}
 
 	public void FadeInMenu () {
+		EventDelegate.Remove(tweenAlpha.onFinished, CloseMenu);
 		OpenMenu();
 		tweenAlpha.from = 0;
 		tweenAlpha.to = 1;

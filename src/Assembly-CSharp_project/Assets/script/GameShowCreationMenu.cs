@@ -30,6 +30,7 @@ public class GameShowCreationMenu : MonoBehaviour {
 	}
 	
 	public void FadeInMenu(){
+		EventDelegate.Remove(tweenAlpha.onFinished, CloseMenu);
 		Invoke("OpenMenu",0.9f);
 		tweenAlpha.from = 0f;
 		tweenAlpha.to = 1f;

@@ -101,6 +101,7 @@ public class GameStoreMenu : MonoBehaviour {
 	}
 	
 	public void FadeInMenu(){
+		EventDelegate.Remove(tweenAlpha.onFinished, CloseMenu);
 		OpenMenu();
 		tweenAlpha.from = 0f;
 		tweenAlpha.to = 1f;
@@ -169,6 +170,7 @@ public class GameStoreMenu : MonoBehaviour {
 			}
 		} else if (index == themeInfos.Length - 1) {
 			restore.SetActive(true);
+			autoCheckPointText.SetActive(false);
 			buyThemeByMoney_Button.SetActive(false);
 			buyThemeByCash_Button.SetActive(false);
 			buyThemeByCash_AutoCheckPointButton.SetActive(false);

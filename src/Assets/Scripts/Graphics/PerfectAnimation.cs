@@ -154,7 +154,7 @@ public class PerfectAnimation : MonoBehaviour
         for(int i = 1; i < 7; ++i)
         {
             string animationName = "PerfectAnimation" + i + "st";
-            myAnimation.Play(animationName, PlayMode.StopAll);
+            myAnimation.Play(animationName, PlayMode.StopSameLayer);
             yield return new WaitForSeconds(0.1f);
         }
 

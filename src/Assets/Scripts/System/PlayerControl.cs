@@ -134,7 +134,7 @@ public class PlayerControl : MonoBehaviour
                 }
 
                 // end
-                else if (touch.phase == TouchPhase.Ended)
+                else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
                 {
                     if (touch.fingerId == touchID)
                     {

@@ -141,6 +141,7 @@ public class Grid : MonoBehaviour
 	public void PlayUp()
 	{
 		ShowGridGO();
+		EventDelegate.Remove(gridGO_TweenScale2.onFinished, HideGridGO);
 
 		gridGO_TweenScale2.from = new Vector3(1, 0.0f, 1);
 		gridGO_TweenScale2.to = new Vector3(1, 0.5f, 1);
