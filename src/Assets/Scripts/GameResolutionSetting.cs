@@ -14,17 +14,17 @@ public class GameResolutionSetting : MonoBehaviour
 			
 			int width = 720;
 			int height = 1280;
-			float f = (float)width/(float)height;
-			float f2 = (float)screenWidth/(float)screenHeight;
+			float f = (float)width/height;
+			float f2 = (float)screenWidth/screenHeight;
 			
 			if(f < f2){
-				width = Mathf.FloorToInt(((float)height)*f2);
+				width = Mathf.FloorToInt(height*f2);
 			}
 			else if(f > f2){
-				height = Mathf.FloorToInt(((float)width)/f2);
+				height = Mathf.FloorToInt(width/f2);
 			}
 			
-			float disWidgth = (float)width/(float)screenWidth;
+			float disWidgth = (float)width/screenWidth;
 			if(disWidgth < 1){
 				scaleWidth = width;
 				scaleHeight = height;

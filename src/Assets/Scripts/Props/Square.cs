@@ -273,7 +273,7 @@ public class Square : MonoBehaviour {
         return true;
     }
 
-    #region đÇ°Ę
+    #region 移動
     public void MoveToPosition(Vector3 from, Vector3 to, float duration)
     {
         TweenPosition tween = gameObject.AddComponent<TweenPosition>();
